@@ -60,9 +60,9 @@ public class PlayerPerception : MonoBehaviour {
 		bool backFound = false;
 		Cell cell;
 		
-		Game.Direction dir = (Game.Direction)_playerMovement.CurrentDirection;
+		PlayerMovement.Direction dir = (PlayerMovement.Direction)_playerMovement.CurrentDirection;
 		switch(dir){
-		case Game.Direction.NORTH :
+		case PlayerMovement.Direction.NORTH :
 			cell = Map.Instance.FastGetCell(_playerMovement.X + 1, _playerMovement.Z);
 			rightFound = cell  && !cell.IsWall;
 			cell = Map.Instance.FastGetCell(_playerMovement.X - 1, _playerMovement.Z);
@@ -70,7 +70,7 @@ public class PlayerPerception : MonoBehaviour {
 			cell = Map.Instance.FastGetCell(_playerMovement.X, _playerMovement.Z + 1);
 			backFound = cell  && !cell.IsWall;
 			break;
-		case Game.Direction.SOUTH :
+		case PlayerMovement.Direction.SOUTH :
 			cell = Map.Instance.FastGetCell(_playerMovement.X - 1, _playerMovement.Z);
 			rightFound = cell  && !cell.IsWall;
 			cell = Map.Instance.FastGetCell(_playerMovement.X + 1, _playerMovement.Z);
@@ -78,7 +78,7 @@ public class PlayerPerception : MonoBehaviour {
 			cell = Map.Instance.FastGetCell(_playerMovement.X, _playerMovement.Z - 1);
 			backFound = cell  && !cell.IsWall;
 			break;
-		case Game.Direction.EAST :
+		case PlayerMovement.Direction.EAST :
 			cell = Map.Instance.FastGetCell(_playerMovement.X , _playerMovement.Z - 1);
 			rightFound = cell  && !cell.IsWall;
 			cell = Map.Instance.FastGetCell(_playerMovement.X , _playerMovement.Z + 1);
@@ -86,7 +86,7 @@ public class PlayerPerception : MonoBehaviour {
 			cell = Map.Instance.FastGetCell(_playerMovement.X + 1, _playerMovement.Z);
 			backFound = cell && !cell.IsWall;
 			break;
-		case Game.Direction.WEST :
+		case PlayerMovement.Direction.WEST :
 			cell = Map.Instance.FastGetCell(_playerMovement.X , _playerMovement.Z + 1);
 			rightFound = cell  && !cell.IsWall;
 			cell = Map.Instance.FastGetCell(_playerMovement.X, _playerMovement.Z - 1);
@@ -107,7 +107,7 @@ public class PlayerPerception : MonoBehaviour {
 	}
 
 	private void CheckMonsterAllSide(){
-		Game.Direction dir = (Game.Direction)_playerMovement.CurrentDirection;
+		PlayerMovement.Direction dir = (PlayerMovement.Direction)_playerMovement.CurrentDirection;
 		
 		int i = 0;
 		Cell cell;
@@ -153,13 +153,13 @@ public class PlayerPerception : MonoBehaviour {
 	public void CheckMonsterAheadAndKill(){
 		
 		Debug.Log("CheckMonsterAheadAndKill");
-		Game.Direction dir = (Game.Direction)_playerMovement.CurrentDirection;
+		PlayerMovement.Direction dir = (PlayerMovement.Direction)_playerMovement.CurrentDirection;
 		Cell cell ;
 		Monster monster;
 		bool found = false;
 		_playerFace.QueueReaction(Reaction.SHOOT);
 		switch(dir){
-		case Game.Direction.NORTH :
+		case PlayerMovement.Direction.NORTH :
 			found = false;
 			for(int i=1;i<=RangeShotGun && !found;i++){
 				cell = Map.Instance.FastGetCell(_playerMovement.X , _playerMovement.Z + i);
@@ -174,7 +174,7 @@ public class PlayerPerception : MonoBehaviour {
 				
 			}
 			break;
-		case Game.Direction.SOUTH :
+		case PlayerMovement.Direction.SOUTH :
 			found = false;
 			for(int i=1;i<=RangeShotGun && !found;i++){
 				cell = Map.Instance.FastGetCell(_playerMovement.X , _playerMovement.Z - i);
@@ -189,7 +189,7 @@ public class PlayerPerception : MonoBehaviour {
 				
 			}
 			break;
-		case Game.Direction.EAST :
+		case PlayerMovement.Direction.EAST :
 			found = false;
 			for(int i=1;i<=RangeShotGun && !found;i++){
 				cell = Map.Instance.FastGetCell(_playerMovement.X + i , _playerMovement.Z );
@@ -204,7 +204,7 @@ public class PlayerPerception : MonoBehaviour {
 				
 			}
 			break;
-		case Game.Direction.WEST :
+		case PlayerMovement.Direction.WEST :
 			found = false;
 			for(int i=1;i<=RangeShotGun && !found;i++){
 				cell = Map.Instance.FastGetCell(_playerMovement.X - i , _playerMovement.Z );

@@ -8,7 +8,7 @@ public class PlayerFace : MonoBehaviour {
     private float _refreshRate = 1;
     private float _timeLeft;
     private PlayerPerception.Reaction _last;
-    private PlayerPerception.Reaction _main = PlayerPerception.Reaction.IDLE;
+    private PlayerPerception.Reaction _main = PlayerPerception.Reaction.NORMAL;
     public GameObject model;
     private PlayerAnimationController _controller;
     // Use this for initialization
