@@ -117,6 +117,7 @@ public class SoundController : MonoBehaviour  {
 			footSteps.volume = i * 0.1f * defaultFootStepVolume;
 			yield return new WaitForSeconds(0.1f);
 		}
+		if (footStepState != "fadein") yield break;
 		footSteps.volume = defaultFootStepVolume;
 		footStepState = "none";
 	}	
