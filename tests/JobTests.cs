@@ -207,6 +207,10 @@ public class JobTests
         Press(KeyCode.D);
         Engine.Run(0.5f);
         Assert.InRange(footSteps.volume, 0.1f, 0.2f);
+        Engine.Run(1.4f);
+        Press(KeyCode.A);
+        Engine.Run(0.5f);
+        Assert.InRange(footSteps.volume, 0.1f, 0.2f);
         Assert.True(Until(() => footSteps.volume == 0, 1.6f));
         Engine.Run(1);
         Assert.Equal(0, footSteps.volume);

@@ -105,6 +105,7 @@ public class SoundController : MonoBehaviour  {
 			footSteps.volume = i * 0.1f * defaultFootStepVolume;
 			yield return new WaitForSeconds(0.1f);
 		}
+		if (footStepState != "fadeout") yield break;
 		footSteps.volume = 0;
 		footStepState = "none";
 	}
