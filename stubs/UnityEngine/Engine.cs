@@ -14,18 +14,17 @@ namespace UnityEngine
             public int resumeFrame;
         }
 
-        internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Routine> routines = new List<Routine>();
         internal static int frame;
         internal static string levelToLoad;
 
         // Seconds of one frame.
-        public static float Step = 0.1f;
+        public const float Step = 0.1f;
         // Builds the scene of that name (the host's part); Application.LoadLevel ends in it.
         public static Action<string> BuildScene;
         public static string Scene { get; private set; }
-        public static bool Quit { get; set; }
+        public static bool Quit;
         // Held for the next frame only.
         public static readonly HashSet<KeyCode> Keys = new HashSet<KeyCode>();
         // The caption of the button clicked in the next frame.
@@ -33,11 +32,11 @@ namespace UnityEngine
         // Labels and button captions drawn in the last frame.
         public static readonly List<string> Drawn = new List<string>();
         public static readonly List<(Vector3 center, Color color)> Gizmos = new List<(Vector3, Color)>();
-
-        public static IEnumerable<GameObject> Objects { get { return objects; } }
+        // The scene's objects.
+        public static readonly List<GameObject> Objects = new List<GameObject>();
 
         public static void LoadLevel(string name) {
-            objects.Clear();
+            Objects.Clear();
             behaviours.Clear();
             routines.Clear();
             Scene = name;

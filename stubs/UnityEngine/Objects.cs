@@ -35,7 +35,7 @@ namespace UnityEngine
         public Transform transform { get; private set; }
 
         public GameObject() {
-            Engine.objects.Add(this);
+            Engine.Objects.Add(this);
             transform = AddComponent<Transform>();
         }
 
@@ -99,14 +99,12 @@ namespace UnityEngine
     public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
-        Transform _parent;
 
         public Vector3 position;
         public Vector3 eulerAngles;
 
         public Transform parent {
-            get { return _parent; }
-            set { _parent = value; value.children.Add(this); }
+            set { value.children.Add(this); }
         }
 
         public Transform FindChild(string childName) {
