@@ -83,7 +83,7 @@ public static class Program
         map.SendMessage("Start");
         UnityEngine.Object.Destroy(editor);
         foreach (Cell cell in map.GetComponentsInChildren<Cell>()) {
-            char tile = Maze[Maze.Length - 1 - (int)cell.transform.position.z][(int)cell.transform.position.x];
+            char tile = Maze[Row(cell.transform.position.z)][(int)cell.transform.position.x];
             cell.IsWall = tile == '#';
             cell.IsEnd = tile == 'E';
         }
@@ -96,7 +96,7 @@ public static class Program
         PlayerMovement movement = player.AddComponent<PlayerMovement>();
         int start = string.Concat(Maze).IndexOf('P');
         movement.InitialX = start % width;
-        movement.InitialZ = Maze.Length - 1 - start / width;
+        movement.InitialZ = Row(start / width);
         player.AddComponent<PlayerPerception>();
         PlayerFace face = player.AddComponent<PlayerFace>();
         player.AddComponent<ShooterController>();
@@ -135,6 +135,11 @@ public static class Program
         return script;
     }
 
+    // The maze's row of that z (and the z of that row): north is at the top.
+    static int Row(float z) {
+        return Maze.Length - 1 - (int)z;
+    }
+
     static T Named<T>(string name) where T : UnityEngine.Object, new() {
         T named = new T();
         named.name = name;
@@ -148,13 +153,13 @@ public static class Program
             char[][] rows = Maze.Select(row => new char[row.Length]).ToArray();
             Engine.DrawGizmos();
             foreach ((Vector3 center, Color color) in Engine.Gizmos) {
-                rows[Maze.Length - 1 - (int)center.z][(int)center.x] = color.Equals(Color.red) ? '#' : color.Equals(Color.green) ? 'E' : '.';
+                rows[Row(center.z)][(int)center.x] = color.Equals(Color.red) ? '#' : color.Equals(Color.green) ? 'E' : '.';
             }
             foreach (Monster monster in Game.Instance.Monsters.Where(m => m.renderer.enabled)) {
-                rows[Maze.Length - 1 - monster.Z][monster.X] = 'M';
+                rows[Row(monster.Z)][monster.X] = 'M';
             }
             PlayerMovement player = PlayerMovement.Instance;
-            rows[Maze.Length - 1 - player.Z][player.X] = "^>v<"[player.CurrentDirection];
+            rows[Row(player.Z)][player.X] = "^>v<"[player.CurrentDirection];
             foreach (char[] row in rows) {
                 screen.AppendLine(new string(row));
             }
