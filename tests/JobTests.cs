@@ -55,6 +55,12 @@ public class JobTests
         Assert.Equal(new Vector3(13, 0, 2), end.position);
         Assert.True(end.GetComponent<Cell>().IsEnd);
         Assert.True(map.FindChild("cell_x6_z7").GetComponent<Cell>().IsWall);
+        // Play begins with the editor still on the map: the cells laid out stay, none is added.
+        MapEditor editor = map.gameObject.AddComponent<MapEditor>();
+        editor.GridWidth = 15;
+        editor.GridHeight = 9;
+        Engine.Frame();
+        Assert.Equal(15 * 9, map.gameObject.GetComponentsInChildren<Cell>().Length);
     }
 
     [Fact]
@@ -141,12 +147,15 @@ public class JobTests
         Assert.True(Monster.X >= 11);
         AudioSource voice = Monster.audio;
         Assert.True(voice.isPlaying && voice.loop);
+        Program.Command("space");
+        Program.Command("space");
         while (Monster.X > 4) {
             int x = Monster.X;
             Assert.True(Until(() => Monster.X != x, 1.2f));
             Assert.Equal(1, System.Math.Abs(Monster.X - x));
             Assert.Equal(new Vector3(x, 0, 1), Monster.transform.position);
         }
+        // The shot that empties the gun.
         Program.Command("space");
         Assert.False(Monster.Alive || Monster.renderer.enabled || voice.isPlaying);
         Assert.Equal(1, Count("sound: Death"));
@@ -180,6 +189,7 @@ public class JobTests
             if (despairAt < 0 && Face.GetBool("despair")) {
                 despairAt = Monster.X - Player.X;
             }
+            Assert.True(alertAt < 0 || Face.GetBool(despairAt < 0 ? "alert" : "despair"));
         }
         Assert.Equal((10, 3), (alertAt, despairAt));
     }

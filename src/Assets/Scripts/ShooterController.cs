@@ -41,7 +41,7 @@ public class ShooterController : MonoBehaviour {
 		if (!reloading && shells == 0) {
 			reloading = true;
 			StartCoroutine(ReloadTime());
-			return false;
+			return true;
 		}
 		SoundController.Instance.PlayShot();
 		return true;

@@ -23,6 +23,11 @@ public class MapEditor : MonoBehaviour
     void Start()
     {
         _cells = new List<GameObject>();
+        //The cells laid out before stay with the scene
+        if (transform.FindChild("cell_x0_z0"))
+        {
+            return;
+        }
         for (int i = 0; i < GridWidth; i++)
         {
             for (int j = 0; j < GridHeight; j++)

@@ -46,7 +46,7 @@ public class PlayerFace : MonoBehaviour {
             case PlayerPerception.Reaction.SHOOT:
                 _controller.SHOOT(true); break;
             default:
-                SetMainReaction(this._main) ;break;
+                SetMainReaction(reaction) ;break;
         }
 
         _last = reaction;
@@ -58,8 +58,8 @@ public class PlayerFace : MonoBehaviour {
         _controller.FINDITEM(false);
         _controller.RELIEF(false);
         _controller.SHOOT(false);
-        _controller.ALERT(false);
-        _controller.DESPAIR(false);
+        _controller.ALERT(_main == PlayerPerception.Reaction.ALERT);
+        _controller.DESPAIR(_main == PlayerPerception.Reaction.DESPERATE);
         SetMainReaction(this._main);
     }
 
@@ -68,8 +68,8 @@ public class PlayerFace : MonoBehaviour {
         {
             return;
         }
-        StopAnimation(PlayerPerception.Reaction.SHOOT);
         this._main = reaction;
+        StopAnimation(PlayerPerception.Reaction.SHOOT);
         if (reaction == PlayerPerception.Reaction.ALERT)
         {
             _controller.ALERT(true);
