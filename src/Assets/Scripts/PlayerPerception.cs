@@ -107,15 +107,12 @@ public class PlayerPerception : MonoBehaviour {
 	}
 
 	private void CheckMonsterAllSide(){
-		PlayerMovement.Direction dir = (PlayerMovement.Direction)_playerMovement.CurrentDirection;
-		
-		int i = 0;
 		Cell cell;
 		bool foundNorth = false;
 		bool foundSouth = false;
 		bool foundWest = false;
 		bool foundEast = false;
-		for(i=1;i<=RangePerception;i++)
+		for(int i=1;i<=RangePerception;i++)
 		{
 			
 			cell = Map.Instance.FastGetCell(_playerMovement.X , _playerMovement.Z + i);

@@ -37,7 +37,7 @@ public class MapEditor : MonoBehaviour
                 _cells.Add(o);
                 o.name = string.Format("cell_x{0}_z{1}", i, j);
                 o.transform.parent = this.transform;
-                Cell cell = o.AddComponent<Cell>();
+                o.AddComponent<Cell>();
             }
         }
 

@@ -83,7 +83,7 @@ public class Monster : MonoBehaviour
         _Z = cell.Z;
         transform.position = cell.transform.position;
 
-        Game.Instance.PlayerCell = cell.GetComponent<Cell>();
+        Game.Instance.PlayerCell = cell;
 
     }
 	// Update is called once per frame
@@ -143,11 +143,10 @@ public class Monster : MonoBehaviour
 
     private void MoveMonsterTo(Cell c)
     {
-        GameObject target = c.gameObject;
         _X = c.X;
         _Z = c.Z;
         Walking = true;
-        iTween.MoveTo(gameObject, iTween.Hash("position", target.transform.position, "time", 1, "easetype", "linear", "oncomplete", "OnEndMovement"));
+        iTween.MoveTo(gameObject, iTween.Hash("position", c.transform.position, "time", 1, "easetype", "linear", "oncomplete", "OnEndMovement"));
      }
     
     public void OnEndMovement()

@@ -79,7 +79,7 @@ public class PlayerMovement : MonoBehaviour
         }
         if (Alive && !Walking)
         {
-            bool moved = TestKeyboardInput();
+            TestKeyboardInput();
         }
         if (Alive && Walking)
         {
