@@ -146,7 +146,7 @@ public class Monster : MonoBehaviour
         _X = c.X;
         _Z = c.Z;
         Walking = true;
-        iTween.MoveTo(gameObject, iTween.Hash("position", c.transform.position, "time", 1, "easetype", "linear", "oncomplete", "OnEndMovement"));
+        iTween.MoveTo(gameObject, iTween.Hash("position", c.transform.position, "time", SpeedTimeSec, "easetype", "linear", "oncomplete", "OnEndMovement"));
      }
     
     public void OnEndMovement()
