@@ -14,9 +14,9 @@ public class GameOverScene : MonoBehaviour {
 
 	}
     private void setAlpha(float a){
-        Color k = renderer.material.color;
-        k.a = a;
-        renderer.material.color = k;
+        Color color = renderer.material.color;
+        color.a = a;
+        renderer.material.color = color;
     }
     private IEnumerator FadeIn() {
         Debug.Log("start");
